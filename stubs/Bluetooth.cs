@@ -8,7 +8,6 @@ namespace Windows.Devices.Bluetooth.Advertisement
 {
     public enum BluetoothLEScanningMode
     {
-        Passive,
         Active
     }
 
