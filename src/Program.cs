@@ -55,9 +55,13 @@ namespace ConsoleApplication1
         {
             lock (ble_list.SyncRoot)
             {
-                // Keyed by address, so repeat advertisements overwrite; the last LocalName wins,
-                // which may be empty when a packet carries no name.
-                ble_list[eventArgs.BluetoothAddress.ToString("X12")] = eventArgs.Advertisement.LocalName;
+                // Keyed by address, so repeat advertisements overwrite; the last LocalName wins, but
+                // a packet without a name keeps the name already stored.
+                string addr = eventArgs.BluetoothAddress.ToString("X12");
+                if (eventArgs.Advertisement.LocalName != "" || !ble_list.ContainsKey(addr))
+                {
+                    ble_list[addr] = eventArgs.Advertisement.LocalName;
+                }
             }
         }
     }
